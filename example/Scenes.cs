@@ -156,8 +156,9 @@ public static class Scenes
 		var pause = info.PauseMenu.AddComponent<Menus>();
 		pause.ctf = ctf;
 		pause.Tsound = Label("Sound", info.PauseMenu.transform);
+		// The lose menu's buttons call the pause menu's Menus: a Menus of its own would reapply the
+		// saved sound when it first opens and undo the mute that the last death sets.
 		info.loseMenu = Obj("Lose Menu", info.transform);
-		info.loseMenu.AddComponent<Menus>().ctf = ctf;
 		info.PauseMenu.SetActive(false);
 		info.loseMenu.SetActive(false);
 
