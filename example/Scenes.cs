@@ -232,7 +232,7 @@ public static class Scenes
 	{
 		GameObject e = Obj("Enemy", x: x, y: 1, tag: "Enmitys", layer: "Enmitys");
 		Obj("Right", e.transform, -0.6f, 0);
-		Obj("Bottom", e.transform, 0, -1);
+		Obj("Bottom", e.transform, -0.4f, -1); // ahead, at the feet: a turn on a marker steps it off
 		e.AddComponent<Rigidbody2D>().freezeRotation = true;
 		e.AddComponent<Animator>();
 		e.AddComponent<AudioSource>();
