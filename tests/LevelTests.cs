@@ -180,6 +180,15 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void NoLevelPastTheTenthIsUnlocked()
+	{
+		Play.Level1();
+		Library.SetLevel(10);
+		Library.SetLevel(11);
+		Assert.Equal(10, Library.GetLevel());
+	}
+
+	[Fact]
 	public void TheCameraFollowsWithinTheMapAndTheHillsMoveByHalfItsShift()
 	{
 		p = Play.Level1();

@@ -129,7 +129,7 @@ namespace UnityEngine
 			return enter <= exit;
 		}
 
-		/// <summary>Moves the bodies, then sends trigger enter, stay and exit for pairs where one collider is a trigger.</summary>
+		/// <summary>Moves the bodies, then sends trigger enter, stay and exit for pairs where one collider is a trigger and one has a body other than the other's.</summary>
 		internal static void Step(float dt)
 		{
 			foreach (Rigidbody2D rb in Engine.Live().SelectMany(g => g.GetComponents<Rigidbody2D>()))
@@ -148,7 +148,7 @@ namespace UnityEngine
 				{
 					Collider2D a = all[i], b = all[j];
 					Rigidbody2D body = a.attachedRigidbody;
-					if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && (body == null || body != b.attachedRigidbody) && a.Touches(b))
+					if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && (body ?? b.attachedRigidbody) != null && body != b.attachedRigidbody && a.Touches(b))
 						now.Add((a, b));
 				}
 			foreach (var pair in now)
