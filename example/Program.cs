@@ -19,7 +19,7 @@ public static class Program
 	}
 
 	/// <summary>Runs frames until the condition holds, for ten seconds at most.</summary>
-	static void RunUntil(Func<bool> done)
+	public static void RunUntil(Func<bool> done)
 	{
 		for (int i = 0; i < 600 && !done(); i++)
 			EngineHost.Frame();

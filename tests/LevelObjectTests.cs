@@ -16,13 +16,6 @@ public class LevelObjectTests
 		return go;
 	}
 
-	/// <summary>Runs frames until the condition holds, for ten seconds at most.</summary>
-	static void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 600 && !done(); i++)
-			EngineHost.Frame();
-	}
-
 	[Fact]
 	public void ChestReadiesTheDragonWhichCarriesThePlayerToTheLanding()
 	{
@@ -36,9 +29,9 @@ public class LevelObjectTests
 		d.AddComponent<Dragon>().mask_ground = LayerMask.GetMask("Ground");
 		Put("Landing", 14, 2.5f, 2, 1, "Ground");
 		CF2Input.Press(KeyCode.D);
-		Until(() => !speech.activeSelf);
+		Program.RunUntil(() => !speech.activeSelf);
 		Assert.False(d.GetComponent<BoxCollider2D>().isTrigger);
-		Until(() => ctl.LockX);
+		Program.RunUntil(() => ctl.LockX);
 		CF2Input.Release(KeyCode.D);
 		float off = p.transform.position.x - d.transform.position.x;
 		EngineHost.Run(0.4f);
@@ -49,7 +42,7 @@ public class LevelObjectTests
 		EngineHost.Run(0.55f);
 		Assert.Equal(1, p.transform.position.y, 3);
 		Assert.Equal(off, p.transform.position.x - d.transform.position.x, 3);
-		Until(() => !ctl.LockX);
+		Program.RunUntil(() => !ctl.LockX);
 		Assert.Equal(0, d.GetComponent<Rigidbody2D>().velocity.x);
 		Assert.Equal(d.transform.position, Library.SavePosition);
 		EngineHost.Run(0.45f);
@@ -69,9 +62,9 @@ public class LevelObjectTests
 		g.AddComponent<LockGround>();
 		var red = Scenes.Obj("Red Dragon").AddComponent<Animator>();
 		CF2Input.Press(KeyCode.D);
-		Until(() => wall.activeSelf);
+		Program.RunUntil(() => wall.activeSelf);
 		Assert.Equal(new[] { false, true }, Array.ConvertAll(g.GetComponents<BoxCollider2D>(), b => b.enabled));
-		Until(() => red.CurrentState == "Idlea");
+		Program.RunUntil(() => red.CurrentState == "Idlea");
 		Assert.False(g.GetComponents<BoxCollider2D>()[1].enabled);
 	}
 
@@ -89,7 +82,7 @@ public class LevelObjectTests
 		}
 		lift.GetComponent<RockWalk>().TopBottom = true;
 		Put("End", -5, 6, layer: "EndPos");
-		Until(() => rock.transform.position.x >= 20.75f);
+		Program.RunUntil(() => rock.transform.position.x >= 20.75f);
 		Assert.Equal(rock.transform, p.transform.parent);
 		float x = rock.transform.position.x;
 		EngineHost.Frame();
@@ -108,10 +101,10 @@ public class LevelObjectTests
 		block.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
 		button.AddComponent<blackButton>().obj = block;
 		CF2Input.Press(KeyCode.D);
-		Until(() => sprite.color != Color.white);
+		Program.RunUntil(() => sprite.color != Color.white);
 		Assert.Equal(Library.HexColor("#00A0FF"), sprite.color);
 		Assert.Equal(RigidbodyConstraints2D.FreezePositionX | RigidbodyConstraints2D.FreezeRotation, block.GetComponent<Rigidbody2D>().constraints);
-		Until(() => sprite.color == Color.black);
+		Program.RunUntil(() => sprite.color == Color.black);
 		Assert.Equal(RigidbodyConstraints2D.FreezeAll, block.GetComponent<Rigidbody2D>().constraints);
 	}
 
@@ -149,7 +142,7 @@ public class LevelObjectTests
 		Play.Hold(KeyCode.D, 4);
 		Assert.Equal(right.position.x - rx, fired.transform.position.x - fx, 4);
 		Assert.Equal(1 + (shot.position.x - sx) * 0.5f, beam.localScale.x, 4);
-		Until(() => !fired);
+		Program.RunUntil(() => !fired);
 		Assert.True(Time.time < 1);
 	}
 
