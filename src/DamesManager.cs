@@ -35,7 +35,7 @@ public class DamesManager : MonoBehaviour {
 			_b = new Vector2(transform.position.x - (_f * transform.localScale.x), transform.position.y);
 			_y = 10;
 		}
-		RaycastHit2D[] hits = Physics2D.BoxCastAll(_b, new Vector2(1, _y), distance, Vector2.right * transform.localScale.x, distance);
+		RaycastHit2D[] hits = Physics2D.BoxCastAll(_b, new Vector2(1, _y), 0, Vector2.right * transform.localScale.x, distance);
 		foreach(RaycastHit2D hit in hits){
 			if(hit.collider.tag.Equals("Enmitys") || hit.collider.tag.Equals("Bird")){
 				if(Minus != 0)

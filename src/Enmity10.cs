@@ -99,7 +99,7 @@ public class Enmity10 : MonoBehaviour
     {
         yield return new WaitForSeconds(2.5f);
         // Barriers go back to solid, non-trigger colliders after 2.5 s.
-        SetPervent(true, true);
+        SetPervent(true, false);
         IsWaitPervent = false;
     }
     IEnumerator WaitShoot()

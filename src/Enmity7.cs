@@ -60,12 +60,12 @@ public class Enmity7 : MonoBehaviour
         {           
             chase = true;  
         }
-        else if (IsPos)
+        else if (IsPos && !delayPos)
         {
             chase = false;
             delayPos = true;
-            // Facing and Speed are flipped together so direction and sprite stay matched. The y
-            // scale is forced to 1.
+            // Facing and Speed are flipped together so direction and sprite stay matched, once per
+            // marker while delayPos is set. The y scale is forced to 1.
             transform.localScale = new Vector2(transform.localScale.x * -1, 1);
             Speed = Speed * -1;
         }

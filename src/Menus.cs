@@ -57,7 +57,8 @@ public class Menus : MonoBehaviour
 
     public void Restart()
     {
-        // Lives are reset before reloading the current scene.
+        // Time and lives are reset before reloading the current scene.
+        Time.timeScale = 1;
         Library.heart = 3;
         Application.LoadLevel(Application.loadedLevel);
     }

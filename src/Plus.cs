@@ -38,7 +38,7 @@ public class Plus : MonoBehaviour {
                 // Stop the running timer first, so an earlier pickup's countdown cannot end this
                 // boost early.
                 if (pw.closeMaxPower != null)
-                    StopCoroutine(pw.closeMaxPower);
+                    pw.StopCoroutine(pw.closeMaxPower);
                 
                 player.transform.GetChild(0).gameObject.SetActive(true);
                 player.GetComponent<SpriteRenderer>().material = ctl.MFullPower;

@@ -30,7 +30,7 @@ public bool IsPlayer;
 			isBox = true;
 		}
 
-		if(!IsPlayer || !isBox){
+		if(IsPlayer || isBox){
 		
 		// Clear all constraints before freezing a single axis, or an earlier FreezeAll would stay
 		// in place.

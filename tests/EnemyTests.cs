@@ -201,6 +201,16 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void Enmity7TurnsOnceOnAnEndMarkerUnderfoot()
+	{
+		var s = Foe<Enmity7>(8);
+		Scenes.Box(Scenes.Obj("EndPos", null, 8, 0, layer: "EndPos"), 2, 0.2f);
+		Run(0.5f);
+		Assert.Equal(-1, s.transform.localScale.x);
+		Assert.True(s.transform.position.x < 7);
+	}
+
+	[Fact]
 	public void Enmity8RaisesTentaclesUnderThePlayerThatHitOnceArmed()
 	{
 		var t = Foe<Enmity8>(5, 1.15f);
@@ -258,7 +268,7 @@ public class EnemyTests
 		e.RockWalk.AddComponent<Rigidbody2D>();
 		e.bullet = Scenes.Prefab("bullet", body: true);
 		var barrier = Scenes.Obj("Barrier", null, -30, 1, "pervent").AddComponent<pervent>();
-		Scenes.Box(barrier.gameObject, 1, 3, true);
+		Scenes.Box(barrier.gameObject, 1, 3);
 		Scenes.Box(Scenes.Obj("End", null, 20, 1, layer: "Ground"), 0.2f, 0.2f);
 		var cam = Camera.main.GetComponent<MainCamera>();
 		Run(1.1f);
@@ -267,11 +277,18 @@ public class EnemyTests
 		Assert.Equal(10, e.dragon.Speed);
 		Assert.False(hidden.activeSelf);
 		Assert.True(cam.LeftCamera);
+		var hm = P.GetComponent<HealthManager>();
+		var box = barrier.GetComponent<BoxCollider2D>();
+		hm.currentHealth = 0; // the player dies during the walk-in: the barriers open for 2.5 s
+		Frame();
+		Assert.True(!barrier.IsAction && box.isTrigger);
+		hm.currentHealth = 1000;
 		while (t.position.x < 13)
 			Frame();
 		Assert.Equal(4, t.childCount); // child 0 gone past the camera's far edge
 		Run(1); // at the end marker
 		Assert.Equal("WaitShoot", A(e).CurrentState);
+		Assert.True(barrier.IsAction && !box.isTrigger); // shut again 2.5 s after the death
 		Run(0.6f);
 		Assert.Equal("Shooter", A(e).CurrentState);
 		Assert.True(fire.activeSelf && eh.enabled && !cam.LeftCamera);

@@ -100,6 +100,9 @@ public class LevelObjectTests
 		GameObject block = Scenes.Obj("Block", x: 6, y: 3);
 		block.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
 		button.AddComponent<blackButton>().obj = block;
+		Scenes.Box(Scenes.Obj("Stone", x: 3, y: 0.5f), 0.2f, 0.2f).gameObject.AddComponent<Rigidbody2D>(); // neither player nor box
+		EngineHost.Frame();
+		Assert.Equal(RigidbodyConstraints2D.FreezeAll, block.GetComponent<Rigidbody2D>().constraints);
 		CF2Input.Press(KeyCode.D);
 		Program.RunUntil(() => sprite.color != Color.white);
 		Assert.Equal(Library.HexColor("#00A0FF"), sprite.color);

@@ -146,10 +146,11 @@ public class LevelTests
 		p = Play.Level1();
 		Library.heart = 1;
 		Library.SetSound(0);
+		Play.Hold(KeyCode.Escape);
 		GameObject.Find("Information").GetComponent<Information>().PauseMenu.GetComponent<Menus>().Restart();
 		EngineHost.Frame();
 		EngineHost.Frame();
-		Assert.True(!p && GameObject.Find("Player") && Library.heart == 3);
+		Assert.True(!p && GameObject.Find("Player") && Library.heart == 3 && Time.timeScale == 1);
 		Assert.Equal(0, AudioListener.volume);
 		Play.Hold(KeyCode.Escape);
 		Assert.Equal("Sound : OFF", GameObject.Find("Sound").GetComponent<Text>().text);
