@@ -35,10 +35,11 @@ public class Buttons : MonoBehaviour {
 
 	public void OnExit(){
 		
-		if(IsAction())
+		if(IsAction()){
 		Warning.SetActive(true);
  	
 		Warning.GetComponent<Warning>().Message("Do you really want to quit ?" , "quit" , 0 , 0);
+		}
 	}
 
 }

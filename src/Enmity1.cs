@@ -55,6 +55,9 @@ public class Enmity1 : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		bool p = IsPlayer();
+		if(hm.currentHealth <= 0){
+			p = false;
+		}
 		bool st = IsStart();
 		// dldb blocks any new turn while one is waiting, and Delay_direction skips turning until a
 		// restart marker is reached.
@@ -111,9 +114,6 @@ public class Enmity1 : MonoBehaviour {
 				DefSpeed = -5;
 				Speed = transform.localScale.x * DefSpeed;
 			}
-		}
-		if(hm.currentHealth <= 0){
-			p = false;
 		}
 		// Stands still on start markers, when hit, and while waiting to turn.
 		if(st || eh.hit || dldb){

@@ -53,9 +53,12 @@ public class Enmity2 : MonoBehaviour
     {
         if (other.tag.Equals("Player") && !dead && !explode)
         {
-            // autodead is set whenever the bird has started moving; touching it before then would
-            // pass null here.
-            StopCoroutine(autodead);
+            // autodead is set only once the bird has started moving; before then there is nothing
+            // to stop.
+            if (autodead != null)
+            {
+                StopCoroutine(autodead);
+            }
             explode = true;
             Speed = 0f;
             // Marked dead before the 1 damage so health handling treats it as killed.

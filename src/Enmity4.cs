@@ -80,15 +80,18 @@ public class Enmity4 : MonoBehaviour
         bool Player = IsPlayer();
 
 
-        // crt is set only after the first chase run; reaching an end before then passes null to
-        // StopCoroutine.
+        // crt is set only after the first chase run, so an end reached before then has nothing to
+        // stop.
         if (IsEnd() && chase)
         {
             DefSpeed = RDSpeed;
             jobAttack3 = false;
             ani.SetInteger("Attacks", 0);
             chase = false;
-            StopCoroutine(crt);
+            if (crt != null)
+            {
+                StopCoroutine(crt);
+            }
         }
 
         if (chase)

@@ -54,6 +54,10 @@ public class Enmity7 : MonoBehaviour
     {
        bool IsPos = isEndPos();
         bool isplayer = IsPlayer();
+        if (hm.currentHealth <= 0)
+        {
+            isplayer = false;
+        }
         // Chasing needs no end marker underfoot and no pending end turn. delayPos blocks chasing
         // until DelayDirection(false) clears it.
         if (IsPlayer()&&!IsPos&&!delayPos)
@@ -117,10 +121,6 @@ public class Enmity7 : MonoBehaviour
                 Speed = 0;
                 ani.SetBool("Attack", true);
             }
-        }
-        if (hm.currentHealth <= 0)
-        {
-            isplayer = false;
         }
         // Only x is driven here; y stays with physics.
         rig.velocity = new Vector2(Speed, rig.velocity.y);

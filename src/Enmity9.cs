@@ -6,6 +6,7 @@ public class Enmity9 : MonoBehaviour
 {
     private HealthManager hm;
     private bool IsPlayer;
+    private Coroutine damage;
 	// Use this for initialization
 	void Start () {
         hm = GameObject.Find("Player").GetComponent<HealthManager>();
@@ -17,7 +18,7 @@ public class Enmity9 : MonoBehaviour
         if (other.tag.Equals("Player")&&hm!=null)
         {
             IsPlayer = true;
-            StartCoroutine(MinusHealth());
+            damage = StartCoroutine(MinusHealth());
         }
     }
 
@@ -26,6 +27,12 @@ public class Enmity9 : MonoBehaviour
         if (other.tag.Equals("Player"))
         {
             IsPlayer = false;
+            // Stopped at once, so no hit lands after the player has left and a quick return starts
+            // one loop only.
+            if (damage != null)
+            {
+                StopCoroutine(damage);
+            }
         }
     }
 
