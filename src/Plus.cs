@@ -45,11 +45,14 @@ public class Plus : MonoBehaviour {
                 ctl.PlusDame = PlusDame;
                 player.GetComponent<PowerManager>().FxColorBar(true);
 
-                // Entries 4 and 5 are halved on every pickup, so two pickups in a row leave a
-                // quarter.
-                pw.SkillPower[4] = pw.SkillPower[4]/2;
-                
-                pw.SkillPower[5] = pw.SkillPower[5]/2;
+                // Entries 4 and 5 are halved only when no boost is running, as the countdown doubles
+                // them back once.
+                if (pw.closeMaxPower == null)
+                {
+                    pw.SkillPower[4] = pw.SkillPower[4]/2;
+
+                    pw.SkillPower[5] = pw.SkillPower[5]/2;
+                }
 
                 sf.PlaySound(0);
 

@@ -49,7 +49,7 @@ public class PowerManager : MonoBehaviour {
 	}
 	/// <summary>
 	/// Ends the max power state after 30 s: normal material and damage, and skill 5 and 6 costs
-	/// doubled back.
+	/// doubled back; the handle is cleared, as no boost runs.
 	/// </summary>
 	public IEnumerator CloseMaxPower(){
 		yield return new WaitForSeconds(30);
@@ -60,6 +60,7 @@ public class PowerManager : MonoBehaviour {
 		SkillPower[4] = SkillPower[4] * 2;
 		SkillPower[5] = SkillPower[5] * 2;
 		sf.PlaySound(0);
+		closeMaxPower = null;
 	}
 	public void UpdataUI(){
 		float _p = (float)CurrentPower / (float)TotalPower;

@@ -265,6 +265,9 @@ public class PlayerTests
 		}
 		Check(true);
 		Assert.Equal("max power", GameObject.Find("Sound Effects").GetComponent<AudioSource>().clip.name);
+		EngineHost.Run(10);
+		Pickup(false, true); // a second boost runs its own 30 s, at the same costs
+		Check(true);
 		EngineHost.Run(29.9f);
 		Check(true);
 		EngineHost.Run(0.2f);
